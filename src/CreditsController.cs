@@ -47,6 +47,7 @@ public class CreditsController : MonoBehaviour {
                     return;
                 }
                 GameObject.Find("2DPlayer").GetComponent<GameCharacter>().PlayerEnterCredits();
+                start_credits = true;
                 current_state = CreditsControllerState.WAITING_FOR_RESULT;
             }
             else if (current_state == CreditsControllerState.WAITING_FOR_RESULT)

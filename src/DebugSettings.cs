@@ -27,7 +27,7 @@ public class DebugSystemState
 };
 
 /// <summary>
-/// Inspector switches for debugging, read by the scene at edit time.
+/// Inspector switches for debugging; Start hands them to DebugSystem.
 /// </summary>
 public class DebugSettings : MonoBehaviour
 {
@@ -53,6 +53,7 @@ public class DebugSettings : MonoBehaviour
 
     void Start()
     {
+        DebugSystem.SetActiveSettings(this);
     }
 
     void Update()

@@ -504,7 +504,9 @@ public class GameCharacter : MonoBehaviour
 
     void ShowGameSavedMessage()
     {
-        this.game_saved_obj.GetComponent<Animation>().Play();
+        // Found by name, since the default checkpoint calls this from its Start, before
+        // FixedUpdate has cached game_saved_obj.
+        GameObject.Find("game_saved_text").GetComponent<Animation>().Play();
     }
 
     /// <summary>
