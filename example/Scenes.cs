@@ -294,7 +294,7 @@ public static class Scenes
 
     static SpriteAnimation Sprite(string name, int frames, bool loop)
     {
-        return new SpriteAnimation { Name = name, Material = new Material(), NumFrames = frames, NumRows = 2, NumColumns = 6, TimePerFrame = 0.05f, LoopAnimation = loop };
+        return new SpriteAnimation { Name = name, Material = new Material(), NumFrames = frames, NumRows = (frames + 3) / 4, NumColumns = 4, TimePerFrame = 0.05f, LoopAnimation = loop };
     }
 
     static void Sprites(GameObject go, bool playAutomatically, params SpriteAnimation[] animations)

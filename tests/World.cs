@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The world is static, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Loads the example's levels afresh and steps them, as the start does.</summary>
+static class World
+{
+    public const int EmptyLevel = 99;
+    static bool registered;
+
+    /// <summary>A freshly loaded level with released input and the room's shared state as at launch.</summary>
+    public static void Load(int level = 0)
+    {
+        if (!registered)
+        {
+            Scenes.Register();
+            Application.RegisterLevel(EmptyLevel, () => { });
+            registered = true;
+        }
+        Input.ResetInputAxes();
+        RoomStateInfo.SelectedItem = null;
+        RoomStateInfo.IsIntroPlaying = true;
+        RoomStateInfo.LockAndHideMouse = true;
+        RoomStateInfo.ItemScreenPosition = Vector2.zero;
+        RoomStateInfo.SmokeList.Clear();
+        Application.LoadLevel(level);
+    }
+
+    /// <summary>Level 0, stepped until the room's intro has ended.</summary>
+    public static void LoadPastIntro()
+    {
+        Load();
+        for (int i = 0; i < 100 && RoomStateInfo.IsIntroPlaying; i++)
+            PlayerLoop.Step();
+        Assert.False(RoomStateInfo.IsIntroPlaying);
+    }
+
+    public static void Step(int steps = 1)
+    {
+        for (int i = 0; i < steps; i++)
+            PlayerLoop.Step();
+    }
+
+    public static GameObject Find(string name) { return GameObject.Find(name); }
+    public static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+    public static GameObject Player { get { return GameObject.Find("2DPlayer"); } }
+
+    public static string Animation(string name = "2DPlayer") { return Get<AnimationController>(name).GetCurrentAnimation(); }
+    public static GameCharacterState State { get { return Field<GameCharacterState>(Player.GetComponent<GameCharacter>(), "current_state"); } }
+
+    /// <summary>Puts the player's feet at x, y on the platformer's plane.</summary>
+    public static void Place(float x, float y = 0) { Player.transform.position = new Vector3(x, y, Scenes.Depth); }
+
+    public static T Field<T>(object target, string name)
+    {
+        return (T)FieldInfo(target, name).GetValue(target);
+    }
+
+    public static void SetField(object target, string name, object value) { FieldInfo(target, name).SetValue(target, value); }
+
+    static FieldInfo FieldInfo(object target, string name)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null)
+                return f;
+        }
+        throw new ArgumentException(name);
+    }
+
+    /// <summary>What the steps write to standard output.</summary>
+    public static string Output(Action run)
+    {
+        TextWriter saved = Console.Out;
+        StringWriter captured = new StringWriter();
+        Console.SetOut(captured);
+        try { run(); }
+        finally { Console.SetOut(saved); }
+        return captured.ToString();
+    }
+}
