@@ -1,0 +1,178 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+    static GameObject Active { get { return World.Field<GameObject>(World.Player.GetComponent<GameCharacter>(), "active_checkpoint"); } }
+
+    static float FadeAlpha()
+    {
+        return ((Texture2D)World.Find("FadePlane").renderer.material.mainTexture).GetPixel(0, 0).a;
+    }
+
+    static void StepUntil(GameCharacterState state, int most)
+    {
+        for (int i = 0; i < most && World.State != state; i++)
+            World.Step();
+        Assert.Equal(state, World.State);
+    }
+
+    [Fact]
+    public void DefaultCheckpointIsActiveFromStartAndOnlyOneFartherRightReplacesIt()
+    {
+        World.Load();
+        string output = World.Output(() => World.Step());
+        Assert.DoesNotContain("Error", output);
+        GameObject first = World.Find("DefaultCheckpoint"), second = World.Find("Checkpoint2");
+        Assert.Same(first, Active);
+        Assert.True(World.Get<Animation>("game_saved_text").isPlaying);
+        World.Step(20);
+        Light firstLight = first.transform.Find("Light").light, secondLight = second.transform.Find("Light").light;
+        Assert.Equal(Color.green.g, firstLight.color.g, 2);
+        Assert.Equal(Color.blue, secondLight.color);
+        World.Step(40);
+        Assert.False(World.Get<Animation>("game_saved_text").isPlaying);
+
+        World.Place(50);
+        World.Step(2);
+        Assert.Same(second, Active);
+        Assert.Equal("activate", World.Animation("Checkpoint2"));
+        Assert.True(second.audio.isPlaying);
+        Assert.True(World.Get<Animation>("game_saved_text").isPlaying);
+        World.Step(20);
+        Assert.Equal(Color.green.g, secondLight.color.g, 2);
+        Assert.Equal(Color.blue.b, firstLight.color.b, 2);
+
+        second.audio.Stop();
+        World.Place(12);
+        World.Step(2);
+        World.Place(50);
+        World.Step(2);
+        Assert.Same(second, Active);
+        Assert.False(second.audio.isPlaying);
+        Assert.False(first.audio.isPlaying);
+    }
+
+    [Fact]
+    public void CaughtInACameraConeRespawnsAtTheActiveCheckpoint()
+    {
+        World.LoadPastIntro();
+        World.Place(45);
+        StepUntil(GameCharacterState.START_CAUGHT, 6); // 0.1 s in the cone
+        Assert.Equal("caught", World.Animation());
+        World.Step(50);
+        Assert.Equal(0.5f, FadeAlpha(), 1); // black over 2 s
+        StepUntil(GameCharacterState.END_CAUGHT, 200);
+        Assert.Equal(new Vector3(12, 0, Scenes.Depth), World.Player.transform.position);
+        Assert.Equal(1, FadeAlpha());
+        StepUntil(GameCharacterState.IDLE, 26);
+        World.Step(25);
+        Assert.Equal(0.5f, FadeAlpha(), 1); // clear over 1 s
+    }
+
+    [Fact]
+    public void NoRespawnWithoutACheckpointOrDuringOne()
+    {
+        World.LoadPastIntro();
+        GameCharacter character = World.Player.GetComponent<GameCharacter>();
+        World.SetField(character, "active_checkpoint", null);
+        World.Place(45);
+        World.Step(20);
+        Assert.Equal(GameCharacterState.IDLE, World.State);
+
+        World.SetField(character, "active_checkpoint", World.Find("Checkpoint2"));
+        World.Step(2);
+        Assert.Equal(GameCharacterState.START_CAUGHT, World.State);
+        World.Step(10);
+        Assert.Equal(0.22f, World.Field<float>(character, "caught_time"), 3); // not restarted
+    }
+
+    /// <summary>Where on the screen's texture a point of the 2D level shows, through the 2D camera at depth 20.</summary>
+    public static Vector2 ScreenCoord(Vector3 world)
+    {
+        Camera cam = World.Get<Camera>("2DCamera");
+        float halfHeight = (float)Math.Tan(cam.fieldOfView * Math.PI / 360) * 20;
+        float halfWidth = halfHeight * Screen.width / Screen.height;
+        Vector3 c = cam.transform.position;
+        return new Vector2(0.5f + (world.x - c.x) / (2 * halfWidth), 0.5f + (world.y - c.y) / (2 * halfHeight));
+    }
+
+    /// <summary>A point half a unit in front of the computer screen at that texture coordinate.</summary>
+    public static Vector3 InFrontOfScreen(Vector2 coord)
+    {
+        Transform screen = World.Find("computerScreen").transform;
+        return screen.TransformPoint(new Vector3(coord.x - 0.5f, coord.y - 0.5f, -0.5f)) - screen.forward * 0.5f;
+    }
+
+    [Fact]
+    public void SecurityCameraFacesItsSpotlightIsBlindedBySmokeAndGoesWithItsBlock()
+    {
+        World.LoadPastIntro();
+        Transform model = World.Find("SecurityCamera").transform.Find("camera");
+        Vector3 spot = World.Find("SecurityCamera").transform.Find("Spotlight").forward;
+        Assert.True(Vector3.Angle(model.right, spot) < 0.1f);
+
+        World.Place(44);
+        World.Find("2DCamera").transform.position = new Vector3(44, 0, 10);
+        RoomItemBase cigarette = World.Get<RoomItemBase>("cigarette");
+        RoomStateInfo.SelectedItem = cigarette;
+        ParticleSystem.Particle smoke = new ParticleSystem.Particle { position = InFrontOfScreen(ScreenCoord(new Vector3(43.3f, 3, 0))), size = 0.1f };
+        cigarette.transform.GetChild(0).particleSystem.SetParticles(new[] { smoke }, 1);
+        World.Step(2);
+        Assert.Single(RoomStateInfo.SmokeList);
+        Light[] lights = { World.Find("SecurityCamera").transform.GetChild(1).light, World.Find("SecurityCamera").transform.GetChild(2).light };
+        foreach (Light light in lights)
+        {
+            Assert.Equal(new Color(0.4f, 0.4f, 0.4f), light.color);
+            Assert.Equal(5.8f, light.range, 3);
+        }
+        World.Step(30);
+        Assert.Equal(2.5f, lights[0].range);
+        Assert.Equal(GameCharacterState.IDLE, World.State);
+
+        World.Get<BreakableBlockController>("BreakableBlock").StartExplosion();
+        World.Step(3);
+        Assert.Null(World.Find("SecurityCamera"));
+    }
+
+    [Fact]
+    public void TwoDCameraEasesToThePlayerSnapsFromAfarAndTheParallaxFollows()
+    {
+        World.LoadPastIntro();
+        Transform cam = World.Find("2DCamera").transform;
+        World.Place(15, 2);
+        World.Step();
+        Assert.Equal(10.11f, cam.position.x, 3);
+        Assert.Equal(0.044f, cam.position.y, 3);
+        Assert.Equal(10, cam.position.z);
+        Vector3 c = cam.position;
+        Assert.Equal(new Vector3(c.x, c.y + 5, 60), World.Find("Background").transform.position);
+        Assert.Equal(new Vector3(c.x * 0.9f, c.y * 0.8f + 5, 55), World.Find("Middle").transform.position);
+        Assert.Equal(new Vector3(c.x * 0.95f + 40, c.y * 0.8f + 5, 53), World.Find("Front01").transform.position);
+        GameObject copy = World.Find("Middle01");
+        Assert.Equal(c.x * 0.9f + 40, copy.transform.position.x, 3);
+
+        World.Place(150);
+        World.Step();
+        Assert.Equal(new Vector3(150, 0, 10), cam.position);
+        Assert.Same(copy, World.Find("Middle01"));
+        Assert.Same(copy, World.Field<GameObject>(World.Get<ParallaxBackgroundController>("2DCamera"), "middle_copy"));
+    }
+
+    [Fact]
+    public void MessageTriggerPlaysItsSoundOnTheFirstEntryOnly()
+    {
+        World.LoadPastIntro();
+        AudioSource sound = World.Get<AudioSource>("msgTrigger");
+        World.Place(15);
+        Assert.Contains("a", World.Output(() => World.Step()));
+        Assert.True(sound.isPlaying);
+        sound.Stop();
+        World.Place(13);
+        World.Step(2);
+        World.Place(15);
+        Assert.Contains("bb", World.Output(() => World.Step()));
+        Assert.False(sound.isPlaying);
+    }
+}
