@@ -251,7 +251,7 @@ public static class Scenes
     static GameObject Platform(string name, float x, bool reverse)
     {
         GameObject platform = Make(name, P(x, 2.5f));
-        Box(platform, new Vector3(2, 0.5f, 2), false);
+        Box(platform, new Vector3(2, 1.1f, 2), false);
         Animation move = platform.AddComponent<Animation>();
         move.playAutomatically = false;
         move.clip = Clip(move, "move", 2.0f, null);

@@ -82,10 +82,12 @@ public class MovingPlatformController : MonoBehaviour {
 		animation [animation.clip.name].speed = 0;
 		target_move_speed = 0;
 	}
-	// Restart a stopped clip from its end so a reverse speed plays it backwards.
+	// Restart a stopped clip from its end at the target speed, so a reverse speed plays it
+	// backwards instead of easing down from a forward speed that runs it off its end.
 	if(! animation.IsPlaying (animation.clip.name)) {
 		animation.Play ();
 		animation[animation.clip.name].normalizedTime = 1.0f;
+		animation[animation.clip.name].speed = target_move_speed;
 	}
     }
 }
