@@ -36,14 +36,20 @@ static class World
     {
         Load();
         for (int i = 0; i < 100 && RoomStateInfo.IsIntroPlaying; i++)
-            PlayerLoop.Step();
+            Step();
         Assert.False(RoomStateInfo.IsIntroPlaying);
     }
 
+    /// <summary>Steps the world; a script's exception, which the engine logs and passes over, fails the test.</summary>
     public static void Step(int steps = 1)
     {
-        for (int i = 0; i < steps; i++)
-            PlayerLoop.Step();
+        string output = Output(() =>
+        {
+            for (int i = 0; i < steps; i++)
+                PlayerLoop.Step();
+        });
+        Console.Write(output);
+        Assert.DoesNotContain("Error:", output);
     }
 
     public static GameObject Find(string name) { return GameObject.Find(name); }
