@@ -38,7 +38,7 @@ public class ItemTests
         GameObject heavy = Body("heavy", 34, 0.5f, 1), light = Body("light", 40, 0.5f, 0.5f);
         HoldAt("lighter", 37, 0.7f);
         World.Step(2);
-        Assert.True(Vector3.Distance(new Vector3(37, 0.7f, 28), World.Find("lighter_2d").transform.position) < 1e-4f);
+        Assert.True((new Vector3(37, 0.7f, 28) - World.Find("lighter_2d").transform.position).magnitude < 1e-4f);
         GameObject fire = Fire(block);
         Assert.Same(World.Find("Platformer/__Runtime").transform, fire.transform.parent);
         Assert.True(fire.particleSystem.isPlaying);

@@ -11,13 +11,6 @@ public class LevelTests
         return ((Texture2D)World.Find("FadePlane").renderer.material.mainTexture).GetPixel(0, 0).a;
     }
 
-    static void StepUntil(GameCharacterState state, int most)
-    {
-        for (int i = 0; i < most && World.State != state; i++)
-            World.Step();
-        Assert.Equal(state, World.State);
-    }
-
     [Fact]
     public void DefaultCheckpointIsActiveFromStartAndOnlyOneFartherRightReplacesIt()
     {
@@ -59,14 +52,14 @@ public class LevelTests
     {
         World.LoadPastIntro();
         World.Place(45);
-        StepUntil(GameCharacterState.START_CAUGHT, 6); // 0.1 s in the cone
+        World.StepUntil(GameCharacterState.START_CAUGHT, 6); // 0.1 s in the cone
         Assert.Equal("caught", World.Animation());
         World.Step(50);
         Assert.Equal(0.5f, FadeAlpha(), 1); // black over 2 s
-        StepUntil(GameCharacterState.END_CAUGHT, 200);
+        World.StepUntil(GameCharacterState.END_CAUGHT, 200);
         Assert.Equal(new Vector3(12, 0, Scenes.Depth), World.Player.transform.position);
         Assert.Equal(1, FadeAlpha());
-        StepUntil(GameCharacterState.IDLE, 26);
+        World.StepUntil(GameCharacterState.IDLE, 26);
         World.Step(25);
         Assert.Equal(0.5f, FadeAlpha(), 1); // clear over 1 s
     }

@@ -15,13 +15,6 @@ public class PlatformerTests
         return wall;
     }
 
-    static void StepUntil(GameCharacterState state, int most = 300)
-    {
-        for (int i = 0; i < most && World.State != state; i++)
-            World.Step();
-        Assert.Equal(state, World.State);
-    }
-
     [Fact]
     public void RunsRightTurnsLeftAndRunsLeftFlippedWithFootsteps()
     {
@@ -31,7 +24,7 @@ public class PlatformerTests
         World.Step();
         Assert.Equal(GameCharacterState.START_RUNNING, World.State);
         Assert.Equal("start_running", World.Animation());
-        StepUntil(GameCharacterState.RUNNING);
+        World.StepUntil(GameCharacterState.RUNNING);
         Assert.Equal("running", World.Animation());
         float x = X;
         World.Step();
@@ -54,9 +47,9 @@ public class PlatformerTests
         World.Step();
         Assert.Equal(GameCharacterState.TURNING, World.State);
         Assert.Equal("turn_left", World.Animation());
-        StepUntil(GameCharacterState.IDLE);
+        World.StepUntil(GameCharacterState.IDLE);
         Assert.Equal(LookDirection.LEFT, World.Field<LookDirection>(character, "look_direction"));
-        StepUntil(GameCharacterState.RUNNING);
+        World.StepUntil(GameCharacterState.RUNNING);
         x = X;
         World.Step();
         Assert.Equal(x - 0.06f, X, 4);
@@ -74,8 +67,8 @@ public class PlatformerTests
         Assert.Equal(10, X);
 
         Input.SetAxis("Horizontal", -1);
-        StepUntil(GameCharacterState.TURNING);
-        StepUntil(GameCharacterState.RUNNING);
+        World.StepUntil(GameCharacterState.TURNING);
+        World.StepUntil(GameCharacterState.RUNNING);
         Assert.True(X < 10);
         float x = X;
         Wall("heavy", x - 0.5f, 0.5f, new Vector3(0.6f, 1, 2), 1.0f);
@@ -119,20 +112,12 @@ public class PlatformerTests
         Assert.Equal("jump", World.Animation());
         Assert.Equal(4.5f, World.Player.rigidbody.velocity.y);
         Assert.Contains(World.Player.audio.clip, World.Player.GetComponent<GameCharacter>().JumpEffects);
-        StepUntil(GameCharacterState.JUMPING);
+        World.StepUntil(GameCharacterState.JUMPING);
         Assert.Equal("fall", World.Animation());
         World.Step();
         Assert.Equal(GameCharacterState.LANDING, World.State);
         Assert.Equal("landing", World.Animation());
-        StepUntil(GameCharacterState.IDLE);
-    }
-
-    static int StepsUntil(GameCharacterState state)
-    {
-        int steps = 0;
-        for (; steps < 100 && World.State != state; steps++)
-            World.Step();
-        return steps;
+        World.StepUntil(GameCharacterState.IDLE);
     }
 
     [Fact]
@@ -142,11 +127,11 @@ public class PlatformerTests
         Input.SetButton("Jump", true);
         World.Step();
         Assert.Equal(GameCharacterState.START_JUMP, World.State);
-        StepUntil(GameCharacterState.IDLE);
-        World.Step();
-        Assert.Equal(20, StepsUntil(GameCharacterState.START_JUMP) + 17); // 0.4 s after the last jump
+        int steps = World.StepsUntil(GameCharacterState.IDLE);
+        steps += World.StepsUntil(GameCharacterState.START_JUMP);
+        Assert.Equal(20, steps); // 0.4 s after the last jump
         Input.SetButton("Jump", false);
-        StepUntil(GameCharacterState.IDLE);
+        World.StepUntil(GameCharacterState.IDLE);
         World.Step(25);
 
         GameObject ceiling = Wall("ceiling", 10, 1.2f, new Vector3(1, 0.3f, 2));
@@ -155,9 +140,9 @@ public class PlatformerTests
         World.Step(5);
         Assert.Equal(GameCharacterState.IDLE, World.State);
         Object.Destroy(ceiling);
-        StepUntil(GameCharacterState.START_JUMP, 3);
+        World.StepUntil(GameCharacterState.START_JUMP, 3);
         Input.SetButton("Jump", false);
-        StepUntil(GameCharacterState.IDLE);
+        World.StepUntil(GameCharacterState.IDLE);
         World.Step(25);
 
         World.Place(10, 10);
@@ -165,7 +150,7 @@ public class PlatformerTests
         World.Place(10);
         Input.SetButton("Jump", true);
         // two steps until the feet report the ground, then over 0.2 s on it
-        Assert.Equal(13, StepsUntil(GameCharacterState.START_JUMP));
+        Assert.Equal(13, World.StepsUntil(GameCharacterState.START_JUMP));
     }
 
     [Fact]
@@ -175,11 +160,11 @@ public class PlatformerTests
         World.Place(18.8f);
         World.Step();
         Assert.Equal(GameCharacterState.IDLE, World.State); // not yet 0.2 s in the air
-        StepUntil(GameCharacterState.GETTING_ON_LADDER, 12);
+        World.StepUntil(GameCharacterState.GETTING_ON_LADDER, 12);
         Assert.Equal(19, X);
         Assert.False(World.Player.rigidbody.useGravity);
         Assert.Equal(Vector3.zero, World.Player.rigidbody.velocity);
-        StepUntil(GameCharacterState.LADDER_IDLE);
+        World.StepUntil(GameCharacterState.LADDER_IDLE);
         Assert.Equal("ladder_idle", World.Animation());
 
         Input.SetAxis("Vertical", 1);

@@ -52,6 +52,21 @@ static class World
         Assert.DoesNotContain("Error:", output);
     }
 
+    /// <summary>Steps until the player is in the state, at most the steps given; how many it took.</summary>
+    public static int StepsUntil(GameCharacterState state, int most = 300)
+    {
+        int steps = 0;
+        for (; steps < most && State != state; steps++)
+            Step();
+        return steps;
+    }
+
+    public static void StepUntil(GameCharacterState state, int most = 300)
+    {
+        StepsUntil(state, most);
+        Assert.Equal(state, State);
+    }
+
     public static GameObject Find(string name) { return GameObject.Find(name); }
     public static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
     public static GameObject Player { get { return GameObject.Find("2DPlayer"); } }
