@@ -1,6 +1,10 @@
 using UnityEngine;
 
 // changes the global character state
+/// <summary>
+/// Members take implicit values in declaration order, so inserting or reordering shifts any stored
+/// or serialized state numbers.
+/// </summary>
 public enum GameCharacterState
 {
     /// <summary>
@@ -27,6 +31,7 @@ public enum GameCharacterState
 
 /// <summary>
 /// Facing of the character; left-facing animations are played through PlayAnimationFlipX.
+/// Only two facings exist; LEFT is zero, so a default-initialized field faces left.
 /// </summary>
 public enum LookDirection
 {

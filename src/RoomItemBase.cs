@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// None means nothing is held; RoomStateInfo.Type returns it when SelectedItem is null.
+/// None is zero, the default for an unset field, so it stands for no item.
 /// </summary>
 public enum RoomItemTypes
 {
