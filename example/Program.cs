@@ -37,11 +37,11 @@ public static class Program
         {
             case "Horizontal":
             case "Vertical":
-                Input.SetAxis(kv[0], float.Parse(kv[1], System.Globalization.CultureInfo.InvariantCulture));
-                break;
             case "MouseX":
             case "MouseY":
-                Input.SetAxis("Mouse " + kv[0].Substring(5), float.Parse(kv[1], System.Globalization.CultureInfo.InvariantCulture));
+                // the mouse axes are named "Mouse X" and "Mouse Y"
+                string axis = kv[0].StartsWith("Mouse") ? "Mouse " + kv[0].Substring(5) : kv[0];
+                Input.SetAxis(axis, float.Parse(kv[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "Jump":
             case "SelectObject":

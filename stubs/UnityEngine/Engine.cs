@@ -179,7 +179,8 @@ namespace UnityEngine
             Application.RunPending();
         }
 
-        static IEnumerable<T> Behaviours<T>() where T : Behaviour
+        /// <summary>The enabled behaviours of that type, object by object.</summary>
+        internal static IEnumerable<T> Behaviours<T>() where T : Behaviour
         {
             foreach (GameObject go in GameObject.all.ToArray())
                 foreach (T b in go.Components<T>())

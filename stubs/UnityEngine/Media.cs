@@ -14,15 +14,7 @@ namespace UnityEngine
 
         public static Camera[] allCameras
         {
-            get
-            {
-                List<Camera> cams = new List<Camera>();
-                foreach (GameObject go in GameObject.all.ToArray())
-                    foreach (Camera c in go.Components<Camera>())
-                        if (c.enabled)
-                            cams.Add(c);
-                return cams.ToArray();
-            }
+            get { return new List<Camera>(PlayerLoop.Behaviours<Camera>()).ToArray(); }
         }
 
         /// <summary>The point at the viewport's x and y (0..1), z units in front of the camera, by perspective.</summary>
