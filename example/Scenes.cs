@@ -63,8 +63,18 @@ public static class Scenes
             GameObject item = Make(types[i].ToString().ToLower(), new Vector3(-0.45f + 0.3f * i, 0, 0), node.transform);
             item.layer = 9;
             item.AddComponent<BoxCollider>().size = new Vector3(0.12f, 0.12f, 0.12f);
-            if (types[i] == RoomItemTypes.Lighter || types[i] == RoomItemTypes.Cigarette)
-                Make(types[i] == RoomItemTypes.Lighter ? "flame" : "smoke", new Vector3(0, 0.08f, 0), item.transform).AddComponent<ParticleSystem>();
+            if (types[i] == RoomItemTypes.Lighter)
+                Make("flame", new Vector3(0, 0.08f, 0), item.transform).AddComponent<ParticleSystem>();
+            if (types[i] == RoomItemTypes.Cigarette)
+            {
+                // the smoke rises slowly from the tip, in small puffs that soon fade
+                GameObject smoke = Make("smoke", new Vector3(0, 0.08f, 0), item.transform);
+                smoke.transform.localRotation = Quaternion.Euler(-90, 0, 0);
+                ParticleSystem puffs = smoke.AddComponent<ParticleSystem>();
+                puffs.startSpeed = 0.2f;
+                puffs.startSize = 0.05f;
+                puffs.startLifetime = 1.5f;
+            }
             item.AddComponent<RoomItemBase>().ItemType = types[i];
         }
 
@@ -102,7 +112,10 @@ public static class Scenes
         Make("Fire_Particle", new Vector3(0, 0, 45)).AddComponent<ParticleSystem>();
         Make("dust", new Vector3(0, 0, Depth)).AddComponent<ParticleSystem>();
         GameObject explosion = Make("Explosion_Particle", new Vector3(0, 0, Depth));
-        explosion.AddComponent<ParticleSystem>();
+        ParticleSystem burst = explosion.AddComponent<ParticleSystem>();
+        burst.loop = false;
+        burst.duration = 0.3f;
+        burst.startLifetime = 0.5f;
         Animation jiggle = explosion.AddComponent<Animation>();
         jiggle.playAutomatically = false;
         jiggle.clip = Clip(jiggle, "jiggle", 0.5f, null);

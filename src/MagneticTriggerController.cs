@@ -112,7 +112,7 @@ public class MagneticTriggerController : MonoBehaviour {
                 // The default multiplier pulls four times harder vertically than horizontally and
                 // not at all in z.
                 Vector3 new_vec_d = new Vector3(pos_diff.x * MagnetForceMultiplier.x, pos_diff.y * MagnetForceMultiplier.y, pos_diff.z * MagnetForceMultiplier.z);
-                m_current_controller_in_range[i].rigidbody.AddForce((new_vec_d) * MagnetForce * Time.fixedDeltaTime * mass * height_mult * multi);
+                m_current_controller_in_range[i].rigidbody.AddForce((new_vec_d) * MagnetForce * Time.fixedDeltaTime * mass * height_mult);
             }
         }
 

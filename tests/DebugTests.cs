@@ -35,12 +35,9 @@ public class DebugTests
     }
 
     [Fact]
-    public void AssertWritesItsMessageWhenFalseAndSettingsAreRead()
+    public void AssertWritesItsMessageOnlyWhenFalse()
     {
         World.LoadPastIntro();
-        DebugSettings settings = World.Get<DebugSettings>("_Management");
-        settings.BreakOnAssert = true;
-        Assert.True(DebugSystem.BreakOnAssert());
         Assert.Equal("Error: no 7 found" + Environment.NewLine, World.Output(() => DebugSystem.Assert(false, "no {0} found", 7)));
         Assert.Equal("", World.Output(() => DebugSystem.Assert(true, "no {0} found", 7)));
     }

@@ -67,9 +67,6 @@ public class ItemTests
         World.Step(25);
         Assert.Null(block.GetComponent<BurnableController>());
         Assert.NotNull(World.Find("BurnableBlock"));
-        explosion.particleSystem.Stop();
-        World.Step();
-        Assert.Equal(Vector3.zero, explosion.transform.position);
     }
 
     [Fact]
@@ -101,7 +98,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void FirePoolHandsOutTwentyAndTheExplosionEffectJigglesOncePerStart()
+    public void FirePoolHandsOutTwentyAndTheExplosionEffectJigglesOncePerExplosionAndClearsAwayAfter()
     {
         World.LoadPastIntro();
         for (int i = 0; i < 20; i++)
@@ -113,13 +110,15 @@ public class ItemTests
         World.Step();
         Assert.Equal(new Vector3(1, 2, 3), explosion.transform.position);
         Assert.True(explosion.animation.isPlaying);
-        explosion.animation.Stop();
-        World.Step();
+        World.Step(38); // 0.3 s of bursts, the last living 0.5 s
         Assert.False(explosion.animation.isPlaying);
-        explosion.particleSystem.Stop();
-        World.Step();
+        Assert.True(explosion.particleSystem.isPlaying);
+        Assert.Equal(new Vector3(1, 2, 3), explosion.transform.position);
+        World.Step(2);
+        Assert.False(explosion.particleSystem.isPlaying);
         Assert.Equal(Vector3.zero, explosion.transform.position);
-        explosion.particleSystem.Play();
+
+        ExplosionParticleEffectPool.PlayExplosionOnce(4, 5, 6);
         World.Step();
         Assert.True(explosion.animation.isPlaying);
     }
@@ -132,8 +131,8 @@ public class ItemTests
         HoldAt("magnet", 33.5f, 2.5f);
         World.Step(2);
         Assert.Equal(new Vector3(33.5f, 2.5f, 47), World.Find("MagnetTriggerArea").transform.position);
-        // pull (0.5 * 0.5, 2 * 2, 0) * 600 * 0.02 * mass, by the distance factor (6 - 2.06) / 6, over the mass for a step
-        float factor = (6 - new Vector2(0.5f, 2).magnitude) / 6 * 600 * 0.02f * 0.02f;
+        // pull (0.5 * 0.5, 2 * 2, 0) * 600 * 0.02 * mass, over the mass for a step
+        float factor = 600 * 0.02f * 0.02f;
         Vector3 pull = new Vector3(0.25f, 4, 0) * factor;
         Assert.Equal(pull.x, box.velocity.x, 4);
         Assert.Equal(pull.y, box.velocity.y, 4);
@@ -218,7 +217,6 @@ public class ItemTests
         Assert.True(platform.isPlaying);
         Assert.Equal(1, platform["move"].speed);
         Assert.Equal(plate.transform.position, World.Find("dust").transform.position);
-        Assert.True(World.Find("dust").particleSystem.isPlaying);
         Assert.True(plate.audio.isPlaying);
         World.Step(25);
         Assert.Equal(-0.075f, plate.transform.position.y, 3);

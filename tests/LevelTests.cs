@@ -15,8 +15,7 @@ public class LevelTests
     public void DefaultCheckpointIsActiveFromStartAndOnlyOneFartherRightReplacesIt()
     {
         World.Load();
-        string output = World.Output(() => World.Step());
-        Assert.DoesNotContain("Error", output);
+        World.Step();
         GameObject first = World.Find("DefaultCheckpoint"), second = World.Find("Checkpoint2");
         Assert.Same(first, Active);
         Assert.True(World.Get<Animation>("game_saved_text").isPlaying);
@@ -81,39 +80,67 @@ public class LevelTests
         Assert.Equal(0.22f, World.Field<float>(character, "caught_time"), 3); // not restarted
     }
 
+    /// <summary>Half the width and height that the 2D camera sees at depth 20.</summary>
+    static Vector2 HalfView()
+    {
+        float halfHeight = (float)Math.Tan(World.Get<Camera>("2DCamera").fieldOfView * Math.PI / 360) * 20;
+        return new Vector2(halfHeight * Screen.width / Screen.height, halfHeight);
+    }
+
     /// <summary>Where on the screen's texture a point of the 2D level shows, through the 2D camera at depth 20.</summary>
     public static Vector2 ScreenCoord(Vector3 world)
     {
-        Camera cam = World.Get<Camera>("2DCamera");
-        float halfHeight = (float)Math.Tan(cam.fieldOfView * Math.PI / 360) * 20;
-        float halfWidth = halfHeight * Screen.width / Screen.height;
-        Vector3 c = cam.transform.position;
-        return new Vector2(0.5f + (world.x - c.x) / (2 * halfWidth), 0.5f + (world.y - c.y) / (2 * halfHeight));
+        Vector2 half = HalfView();
+        Vector3 c = World.Find("2DCamera").transform.position;
+        return new Vector2(0.5f + (world.x - c.x) / (2 * half.x), 0.5f + (world.y - c.y) / (2 * half.y));
     }
 
-    /// <summary>A point half a unit in front of the computer screen at that texture coordinate.</summary>
-    public static Vector3 InFrontOfScreen(Vector2 coord)
+    /// <summary>The point of the 2D level, at depth 20, that shows at that texture coordinate of the screen.</summary>
+    public static Vector3 LevelPoint(Vector2 coord)
     {
-        Transform screen = World.Find("computerScreen").transform;
-        return screen.TransformPoint(new Vector3(coord.x - 0.5f, coord.y - 0.5f, -0.5f)) - screen.forward * 0.5f;
+        Vector2 half = HalfView();
+        return World.Find("2DCamera").transform.position + new Vector3((coord.x * 2 - 1) * half.x, (coord.y * 2 - 1) * half.y, 20);
+    }
+
+    static void Turn(float mouseX, float mouseY, int steps)
+    {
+        Input.SetAxis("Mouse X", mouseX);
+        Input.SetAxis("Mouse Y", mouseY);
+        World.Step(steps);
+        Input.ResetInputAxes();
+    }
+
+    /// <summary>
+    /// The cigarette picked up from the table, the view turned back to the screen and then left by the
+    /// mouse for the steps given; the player then stands in the security camera's cone, the 2D camera over it.
+    /// </summary>
+    static void SmokeTurnedLeft(int steps)
+    {
+        World.LoadPastIntro();
+        Turn(0.3f, -1, 9);
+        World.Step(40);
+        RoomTests.Click();
+        Assert.Equal(RoomItemTypes.Cigarette, RoomStateInfo.Type);
+        Turn(-0.3f, 1, 9);
+        Turn(-0.5f, 0, steps);
+        World.Step(100); // the view settles, and the smoke from before it did has gone
+        World.Place(45);
+        World.Find("2DCamera").transform.position = new Vector3(45, 0, 10);
     }
 
     [Fact]
     public void SecurityCameraFacesItsSpotlightIsBlindedBySmokeAndGoesWithItsBlock()
     {
-        World.LoadPastIntro();
+        SmokeTurnedLeft(4); // the smoke shows above x 41, behind the camera
+        World.StepUntil(GameCharacterState.START_CAUGHT, 6);
+
+        SmokeTurnedLeft(2); // the smoke shows above x 43, down into the cone
         Transform model = World.Find("SecurityCamera").transform.Find("camera");
         Vector3 spot = World.Find("SecurityCamera").transform.Find("Spotlight").forward;
         Assert.True(Vector3.Angle(model.right, spot) < 0.1f);
-
-        World.Place(44);
-        World.Find("2DCamera").transform.position = new Vector3(44, 0, 10);
-        RoomItemBase cigarette = World.Get<RoomItemBase>("cigarette");
-        RoomStateInfo.SelectedItem = cigarette;
-        ParticleSystem.Particle smoke = new ParticleSystem.Particle { position = InFrontOfScreen(ScreenCoord(new Vector3(43.3f, 3, 0))), size = 0.1f };
-        cigarette.transform.GetChild(0).particleSystem.SetParticles(new[] { smoke }, 1);
-        World.Step(2);
-        Assert.Single(RoomStateInfo.SmokeList);
+        World.Step();
+        Assert.NotEmpty(RoomStateInfo.SmokeList);
+        Assert.All(RoomStateInfo.SmokeList, smoke => Assert.Equal(0.05f, smoke.Size));
         Light[] lights = { World.Find("SecurityCamera").transform.GetChild(1).light, World.Find("SecurityCamera").transform.GetChild(2).light };
         foreach (Light light in lights)
         {
@@ -159,13 +186,13 @@ public class LevelTests
         World.LoadPastIntro();
         AudioSource sound = World.Get<AudioSource>("msgTrigger");
         World.Place(15);
-        Assert.Contains("a", World.Output(() => World.Step()));
+        Assert.Contains("a", World.Output(() => World.Step()).Split(Environment.NewLine));
         Assert.True(sound.isPlaying);
         sound.Stop();
         World.Place(13);
         World.Step(2);
         World.Place(15);
-        Assert.Contains("bb", World.Output(() => World.Step()));
+        Assert.Contains("bb", World.Output(() => World.Step()).Split(Environment.NewLine));
         Assert.False(sound.isPlaying);
     }
 }

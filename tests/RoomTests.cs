@@ -14,7 +14,7 @@ public class RoomTests
         item.transform.position = Hand.position + World.Find("3DCamera").transform.forward * 0.3f;
     }
 
-    static void Click()
+    internal static void Click()
     {
         Input.SetKey(KeyCode.Mouse0, true);
         World.Step();
@@ -104,15 +104,17 @@ public class RoomTests
     public void HeldItemsAimAtTheScreenAndPlaceTheirTwoDCounterparts()
     {
         World.LoadPastIntro();
-        Camera cam2d = World.Get<Camera>("2DCamera");
         RoomStateInfo.SelectedItem = Item("lighter");
-        World.Step(3);
+        Input.SetAxis("Mouse X", 0.3f); // off the centre, so that both axes count
+        World.Step();
+        Input.SetAxis("Mouse X", 0);
+        World.Step(2);
         Assert.True(RoomStateInfo.CursorAimingAtComputerScreen);
         Vector2 aim = RoomStateInfo.ItemScreenPosition;
-        Assert.InRange(aim.x, 0.45f, 0.55f);
+        Assert.InRange(aim.x, 0.51f, 0.55f);
         Assert.InRange(aim.y, 0.5f, 0.6f);
-        Vector3 at = cam2d.ViewportToWorldPoint(new Vector3(aim.x, aim.y, 20));
-        Assert.Equal(new Vector3(at.x, at.y, 28), World.Find("lighter_2d").transform.localPosition);
+        Vector3 at = LevelTests.LevelPoint(aim);
+        Assert.True((new Vector3(at.x, at.y, 28) - World.Find("lighter_2d").transform.localPosition).magnitude < 1e-4f);
         World.Step(150);
         Assert.Equal(25.0625f * (1 + Mathf.Abs(RoomStateInfo.ItemScreenPosition.y * 2 - 1) * 0.2f), World.Get<Camera>("3DCamera").fieldOfView, 2);
 
@@ -121,7 +123,7 @@ public class RoomTests
         MagneticTriggerController magnet = World.Get<MagneticTriggerController>("MagnetTriggerArea");
         Assert.True(magnet.IsActive());
         Assert.Equal(47, magnet.transform.position.z);
-        Assert.Equal(cam2d.ViewportToWorldPoint(new Vector3(RoomStateInfo.ItemScreenPosition.x, RoomStateInfo.ItemScreenPosition.y, 20)).x, magnet.transform.position.x, 4);
+        Assert.Equal(LevelTests.LevelPoint(RoomStateInfo.ItemScreenPosition).x, magnet.transform.position.x, 4);
         Assert.Equal(new Vector3(0, 0, 28), World.Find("lighter_2d").transform.localPosition);
 
         RoomStateInfo.SelectedItem = Item("battery");
@@ -132,18 +134,20 @@ public class RoomTests
         Assert.False(magnet.IsActive());
         Assert.Equal(Vector3.zero, magnet.transform.position);
 
-        RoomItemBase cigarette = Item("cigarette");
-        RoomStateInfo.SelectedItem = cigarette;
-        ParticleSystem.Particle near = new ParticleSystem.Particle { position = LevelTests.InFrontOfScreen(new Vector2(0.2f, 0.7f)), size = 0.3f };
-        ParticleSystem.Particle far = near;
-        far.position += new Vector3(0, 0, 3);
-        cigarette.transform.GetChild(0).particleSystem.SetParticles(new[] { near, far }, 2);
+        RoomStateInfo.SelectedItem = Item("cigarette");
         World.Step();
         Assert.False(battery.IsActive());
         Assert.Equal(Vector3.zero, battery.transform.position);
-        Smokefx smoke = Assert.Single(RoomStateInfo.SmokeList);
-        Assert.Equal(0.2f, smoke.ScreenPos.x, 3);
-        Assert.Equal(0.7f, smoke.ScreenPos.y, 3);
-        Assert.Equal(0.3f, smoke.Size);
+        World.Step(100);
+        ParticleSystem smoke = World.Find("smoke").particleSystem;
+        aim = RoomStateInfo.ItemScreenPosition;
+        Assert.Equal(smoke.particleCount, RoomStateInfo.SmokeList.Count);
+        Assert.All(RoomStateInfo.SmokeList, s => Assert.Equal(aim.x, s.ScreenPos.x, 3)); // rising straight up from where it aims
+        Assert.All(RoomStateInfo.SmokeList, s => Assert.InRange(s.ScreenPos.y, aim.y, 1));
+
+        smoke.transform.rotation = World.Find("3DCamera").transform.rotation * Quaternion.Euler(0, 180, 0); // back towards the eye
+        smoke.startSpeed = 1;
+        World.Step(75);
+        Assert.InRange(RoomStateInfo.SmokeList.Count, 1, smoke.particleCount - 1); // not what drifted over 2 units from the screen
     }
 }

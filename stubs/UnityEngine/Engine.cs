@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine, written from this game's calls: application, time, input, random
 // numbers and logging, plus the host's part the engine plays: the step loop (PlayerLoop), the contacts,
-// the animation clock, an input device that a program or test sets, and level loading from levels
-// registered in code.
+// the animation and particle clocks, an input device that a program or test sets, and level loading
+// from levels registered in code.
 using System;
 using System.Collections.Generic;
 
@@ -138,8 +138,9 @@ namespace UnityEngine
         static Dictionary<Tuple<Collider, Collider>, bool> contacts = new Dictionary<Tuple<Collider, Collider>, bool>();
 
         /// <summary>
-        /// Start (once, for behaviours not yet started), FixedUpdate, the contacts, the animation clock,
-        /// Update and OnGUI, for enabled behaviours; then the destroys and the level loads that are due.
+        /// Start (once, for behaviours not yet started), FixedUpdate, the contacts, the animation, sound and
+        /// particle clocks, Update and OnGUI, for enabled behaviours; then the destroys and the level loads
+        /// that are due.
         /// </summary>
         public static void Step()
         {
@@ -164,6 +165,8 @@ namespace UnityEngine
                     a.Advance(Time.deltaTime);
                 foreach (AudioSource a in Behaviours<AudioSource>())
                     a.Advance(Time.deltaTime);
+                foreach (ParticleSystem p in Components<ParticleSystem>())
+                    p.Advance(Time.deltaTime);
                 Send("Update");
                 Send("OnGUI");
                 Time.time += Time.deltaTime;
@@ -182,10 +185,17 @@ namespace UnityEngine
         /// <summary>The enabled behaviours of that type, object by object.</summary>
         internal static IEnumerable<T> Behaviours<T>() where T : Behaviour
         {
+            foreach (T b in Components<T>())
+                if (b.enabled)
+                    yield return b;
+        }
+
+        static IEnumerable<T> Components<T>() where T : Component
+        {
             foreach (GameObject go in GameObject.all.ToArray())
-                foreach (T b in go.Components<T>())
-                    if (b.enabled && !go.destroyed)
-                        yield return b;
+                foreach (T c in go.Components<T>())
+                    if (!go.destroyed)
+                        yield return c;
         }
 
         static void Send(string message)

@@ -182,17 +182,40 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Plays from its creation, as a system set to play on awake does. While it plays it emits emissionRate
+    /// particles a second at its position, moving along its forward at startSpeed, startSize big, each living
+    /// startLifetime seconds; out of loop it emits for duration seconds and plays until its last particle dies.
+    /// </summary>
     public class ParticleSystem : Component
     {
         public struct Particle
         {
             public Vector3 position;
             public float size;
+            internal Vector3 velocity;
+            internal float lifetime;
         }
 
+        public float emissionRate = 10;
+        public float startSpeed = 5;
+        public float startSize = 1;
+        public float startLifetime = 5;
+        public bool loop = true;
+        public float duration = 5;
         List<Particle> particles = new List<Particle>();
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        float time, due; // seconds since Play; particles owed at the emission rate
+        public bool isPlaying { get; private set; } = true;
+
+        /// <summary>A system that is already playing goes on as it is.</summary>
+        public void Play()
+        {
+            if (!isPlaying)
+                time = 0;
+            isPlaying = true;
+        }
+
+        /// <summary>Ends the emission; the particles already out live out their lives.</summary>
         public void Stop() { isPlaying = false; }
         public int particleCount { get { return particles.Count; } }
 
@@ -203,16 +226,39 @@ namespace UnityEngine
             return n;
         }
 
-        public void SetParticles(Particle[] from, int size)
+        /// <summary>Moves and ages the particles, lets the dead ones go, then emits those that are due.</summary>
+        internal void Advance(float dt)
         {
-            particles = new List<Particle>(from);
-            particles.RemoveRange(size, particles.Count - size);
+            for (int i = particles.Count - 1; i >= 0; i--)
+            {
+                Particle p = particles[i];
+                p.position += p.velocity * dt;
+                p.lifetime -= dt;
+                if (p.lifetime > 0)
+                    particles[i] = p;
+                else
+                    particles.RemoveAt(i);
+            }
+            if (!isPlaying)
+                return;
+            if (loop || time < duration)
+                for (due += emissionRate * dt; due >= 1; due--)
+                    particles.Add(new Particle
+                    {
+                        position = transform.position, velocity = transform.forward * startSpeed, size = startSize, lifetime = startLifetime
+                    });
+            time += dt;
+            if (!loop && time >= duration && particles.Count == 0)
+                isPlaying = false;
         }
 
+        /// <summary>The copy has the settings and plays afresh.</summary>
         internal override void CopyFrom(Component original)
         {
             base.CopyFrom(original);
-            particles = new List<Particle>(((ParticleSystem)original).particles);
+            particles = new List<Particle>();
+            time = due = 0;
+            isPlaying = true;
         }
     }
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public class Collision
     {
@@ -77,7 +77,6 @@ namespace UnityEngine
             int u = face == 0 ? 2 : 0, v = face == 1 ? 2 : 1;
             hitInfo.collider = this;
             hitInfo.distance = enter;
-            hitInfo.point = ray.GetPoint(enter);
             hitInfo.textureCoord = new Vector2((p[u] - min[u]) / size[u], (p[v] - min[v]) / size[v]);
             return true;
         }
@@ -105,19 +104,14 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Vector3 position { get { return transform.position; } }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
+        /// <summary>A force acts over the step; an impulse at once.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            velocity += (mode == ForceMode.Force ? force * Time.fixedDeltaTime : force) / mass;
         }
 
         public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.rotation * force, mode); }
