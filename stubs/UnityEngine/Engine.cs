@@ -190,7 +190,8 @@ namespace UnityEngine
                     yield return b;
         }
 
-        static IEnumerable<T> Components<T>() where T : Component
+        /// <summary>The components of that type, object by object.</summary>
+        internal static IEnumerable<T> Components<T>() where T : Component
         {
             foreach (GameObject go in GameObject.all.ToArray())
                 foreach (T c in go.Components<T>())

@@ -131,10 +131,9 @@ namespace UnityEngine
     {
         internal static IEnumerable<Collider> Enabled()
         {
-            foreach (GameObject go in GameObject.all.ToArray())
-                foreach (Collider c in go.Components<Collider>())
-                    if (c.enabled)
-                        yield return c;
+            foreach (Collider c in PlayerLoop.Components<Collider>())
+                if (c.enabled)
+                    yield return c;
         }
 
         /// <summary>The nearest collider along the ray.</summary>
