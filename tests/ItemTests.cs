@@ -3,12 +3,11 @@ using Xunit;
 
 public class ItemTests
 {
-    /// <summary>The player and the 2D camera at x, so the camera holds still.</summary>
+    /// <summary>Past the intro, with the player and the 2D camera at x.</summary>
     static void ViewFrom(float x)
     {
         World.LoadPastIntro();
-        World.Place(x);
-        World.Find("2DCamera").transform.position = new Vector3(x, 0, 10);
+        World.PlaceInView(x);
     }
 
     /// <summary>The room item held and aimed where the 2D level's point shows on the screen.</summary>

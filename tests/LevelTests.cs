@@ -102,14 +102,6 @@ public class LevelTests
         return World.Find("2DCamera").transform.position + new Vector3((coord.x * 2 - 1) * half.x, (coord.y * 2 - 1) * half.y, 20);
     }
 
-    static void Turn(float mouseX, float mouseY, int steps)
-    {
-        Input.SetAxis("Mouse X", mouseX);
-        Input.SetAxis("Mouse Y", mouseY);
-        World.Step(steps);
-        Input.ResetInputAxes();
-    }
-
     /// <summary>
     /// The cigarette picked up from the table, the view turned back to the screen and then left by the
     /// mouse for the steps given; the player then stands in the security camera's cone, the 2D camera over it.
@@ -117,15 +109,14 @@ public class LevelTests
     static void SmokeTurnedLeft(int steps)
     {
         World.LoadPastIntro();
-        Turn(0.3f, -1, 9);
+        World.Turn(0.3f, -1, 9);
         World.Step(40);
         RoomTests.Click();
         Assert.Equal(RoomItemTypes.Cigarette, RoomStateInfo.Type);
-        Turn(-0.3f, 1, 9);
-        Turn(-0.5f, 0, steps);
+        World.Turn(-0.3f, 1, 9);
+        World.Turn(-0.5f, 0, steps);
         World.Step(100); // the view settles, and the smoke from before it did has gone
-        World.Place(45);
-        World.Find("2DCamera").transform.position = new Vector3(45, 0, 10);
+        World.PlaceInView(45);
     }
 
     [Fact]

@@ -105,9 +105,7 @@ public class RoomTests
     {
         World.LoadPastIntro();
         RoomStateInfo.SelectedItem = Item("lighter");
-        Input.SetAxis("Mouse X", 0.3f); // off the centre, so that both axes count
-        World.Step();
-        Input.SetAxis("Mouse X", 0);
+        World.Turn(0.3f, 0, 1); // off the centre, so that both axes count
         World.Step(2);
         Assert.True(RoomStateInfo.CursorAimingAtComputerScreen);
         Vector2 aim = RoomStateInfo.ItemScreenPosition;

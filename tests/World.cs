@@ -77,6 +77,22 @@ static class World
     /// <summary>Puts the player's feet at x, y on the platformer's plane.</summary>
     public static void Place(float x, float y = 0) { Player.transform.position = new Vector3(x, y, Scenes.Depth); }
 
+    /// <summary>The player and the 2D camera at x, so the camera holds still.</summary>
+    public static void PlaceInView(float x)
+    {
+        Place(x);
+        Find("2DCamera").transform.position = new Vector3(x, 0, 10);
+    }
+
+    /// <summary>Moves the mouse for the steps given, then lets go of the input.</summary>
+    public static void Turn(float mouseX, float mouseY, int steps)
+    {
+        Input.SetAxis("Mouse X", mouseX);
+        Input.SetAxis("Mouse Y", mouseY);
+        Step(steps);
+        Input.ResetInputAxes();
+    }
+
     public static T Field<T>(object target, string name)
     {
         return (T)FieldInfo(target, name).GetValue(target);
