@@ -87,8 +87,10 @@ public class BurnableController : MonoBehaviour {
             }
 
 			
-			// The fire effect is drawn at a fixed depth of z = 45.
-			fire_particle.transform.position = new Vector3(transform.position.x, transform.position.y, 45.0f);
+			// The fire effect is drawn at a fixed depth of z = 45; with the pool exhausted the block
+			// burns without one.
+			if (fire_particle != null)
+				fire_particle.transform.position = new Vector3(transform.position.x, transform.position.y, 45.0f);
 
             over_time += Time.fixedDeltaTime;
             // Explodes after more than 0.5 s of burning; the exploded flag makes this run only
@@ -118,9 +120,12 @@ public class BurnableController : MonoBehaviour {
 					ExplosionParticleEffectPool.PlayExplosionOnce(pos.x, transform.position.y, transform.position.z);
                 }
 
-                fire_particle.GetComponent<ParticleSystem>().Stop();
-                // ReturnObjectToPool returns null, which clears the reference.
-                fire_particle = FireParticleEffectPool.ReturnObjectToPool(fire_particle);
+                if (fire_particle != null)
+                {
+                    fire_particle.GetComponent<ParticleSystem>().Stop();
+                    // ReturnObjectToPool returns null, which clears the reference.
+                    fire_particle = FireParticleEffectPool.ReturnObjectToPool(fire_particle);
+                }
 
                 exploded = true;
                 explosion_sequence_started = false;

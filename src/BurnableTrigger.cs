@@ -69,7 +69,7 @@ public class BurnableTrigger : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only breakables are cleared on exit; burnables stay recorded after leaving.
+    /// Breakables and burnables are cleared on exit; both arrays have the same length.
     /// </summary>
     void OnTriggerExit(Collider other)
     {
@@ -79,6 +79,11 @@ public class BurnableTrigger : MonoBehaviour {
             if(breakables_in_range[i] == other.gameObject)
             {
                 breakables_in_range[i] = null;
+                return;
+            }
+            if(burnables_in_range[i] == other.gameObject)
+            {
+                burnables_in_range[i] = null;
                 return;
             }
         }

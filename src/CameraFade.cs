@@ -20,9 +20,11 @@ public class CameraFade : MonoBehaviour
     {
         if (m_CurrentScreenOverlayColor != m_TargetScreenOverlayColor)
         {
-            // Same rate rule as FullscreenFading: snaps to the target once the alpha gap is smaller
-            // than this frame's alpha step.
-            if (Mathf.Abs(m_CurrentScreenOverlayColor.a - m_TargetScreenOverlayColor.a) < Mathf.Abs(m_DeltaColor.a) * Time.deltaTime)
+            // Same rate rule as FullscreenFading: snaps to the target once the colour gap, its four
+            // channels summed, is smaller than this frame's step.
+            Color gap = m_TargetScreenOverlayColor - m_CurrentScreenOverlayColor;
+            if (Mathf.Abs(gap.r) + Mathf.Abs(gap.g) + Mathf.Abs(gap.b) + Mathf.Abs(gap.a)
+                < (Mathf.Abs(m_DeltaColor.r) + Mathf.Abs(m_DeltaColor.g) + Mathf.Abs(m_DeltaColor.b) + Mathf.Abs(m_DeltaColor.a)) * Time.deltaTime)
             {
                 SetScreenOverlayColor(m_TargetScreenOverlayColor);
                 m_DeltaColor = new Color(0.0f, 0.0f, 0.0f, 0.0f);

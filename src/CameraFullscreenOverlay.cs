@@ -13,9 +13,8 @@ public class CameraFullscreenOverlay : MonoBehaviour {
         int centerX = Screen.width / 2;
         int centerY = Screen.height / 2;
 
-        // The rectangle's top-left corner sits at screen centre, sized to the texture's pixel
-        // width and height.
-        Draw(centerX, centerY, centerTexture.width, centerTexture.height, centerTexture);
+        // The rectangle is centred on the screen, sized to the texture's pixel width and height.
+        Draw(centerX - centerTexture.width / 2, centerY - centerTexture.height / 2, centerTexture.width, centerTexture.height, centerTexture);
 
     }
 

@@ -33,7 +33,7 @@ public class CharacterFeet : MonoBehaviour
 
     void OnTriggerStay(Collider other)
     {
-        if (other == transform.parent)
+        if (other.transform == transform.parent)
         {
             return;
         }

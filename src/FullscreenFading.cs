@@ -52,9 +52,11 @@ public class FullscreenFading : MonoBehaviour
 
         if (m_CurrentScreenOverlayColor != m_TargetScreenOverlayColor)
         {
-            // Snaps to the target once the alpha gap is smaller than this frame's alpha step, then
-            // clears the rate.
-            if (Mathf.Abs(m_CurrentScreenOverlayColor.a - m_TargetScreenOverlayColor.a) < Mathf.Abs(m_DeltaColor.a) * Time.deltaTime)
+            // Snaps to the target once the colour gap, its four channels summed, is smaller than this
+            // frame's step, then clears the rate.
+            Color gap = m_TargetScreenOverlayColor - m_CurrentScreenOverlayColor;
+            if (Mathf.Abs(gap.r) + Mathf.Abs(gap.g) + Mathf.Abs(gap.b) + Mathf.Abs(gap.a)
+                < (Mathf.Abs(m_DeltaColor.r) + Mathf.Abs(m_DeltaColor.g) + Mathf.Abs(m_DeltaColor.b) + Mathf.Abs(m_DeltaColor.a)) * Time.deltaTime)
             {
                 m_CurrentScreenOverlayColor = m_TargetScreenOverlayColor;
                 SetScreenOverlayColor(m_CurrentScreenOverlayColor);
@@ -77,9 +79,10 @@ public class FullscreenFading : MonoBehaviour
 	
     public void StartFade(Color newScreenOverlayColor, float fadeDuration)
     {
-        // A zero or negative duration applies the colour at once.
+        // A zero or negative duration applies the colour at once, and ends a running fade.
         if (fadeDuration <= 0.0f)
         {
+            m_TargetScreenOverlayColor  = newScreenOverlayColor;
             SetScreenOverlayColor(newScreenOverlayColor);
         }
         else

@@ -1003,9 +1003,9 @@ public class GameCharacter : MonoBehaviour
         }
 
         this.PlaySoundEffect(GameCharacterState.LANDING);
-        // A footstep is layered with the landing sound; both use the same audio source, so the
-        // second Play replaces the first clip.
-        this.PlaySoundEffect(GameCharacterState.RUNNING);
+        // A footstep is layered with the landing sound as a one-shot, so it does not replace the
+        // landing clip on the shared audio source.
+        this.audio.PlayOneShot(this.WalkEffects[Random.Range(0, this.WalkEffects.Length)]);
     }
 
     void OnUpdate_LANDING(float dt)

@@ -43,7 +43,7 @@ public class GameObjectPool
 			}
 		
 		}
-		DebugSystem.Assert(true, "GameObjectPool limit reached");
+		DebugSystem.Assert(false, "GameObjectPool limit reached");
 		return null;
 	}
 
@@ -61,7 +61,7 @@ public class GameObjectPool
 			}
 		
 		}
-		DebugSystem.Assert(true, "failed to return object to the pool, object was not part of the pool");
+		DebugSystem.Assert(false, "failed to return object to the pool, object was not part of the pool");
 		return null;
 	}
 	

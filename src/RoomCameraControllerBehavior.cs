@@ -39,6 +39,8 @@ public class RoomCameraControllerBehavior : MonoBehaviour {
 	
 	bool zoomedState = false;
 	int zoomedStateInterval = 0;
+	// A click is seen once per rendered frame, so Update keeps it for the next fixed step.
+	bool mouse_clicked = false;
 	
 	// Use this for initialization
 	void Start () {
@@ -168,7 +170,7 @@ public class RoomCameraControllerBehavior : MonoBehaviour {
 			collidedObj = (RoomItemBase)hit.collider.GetComponent(typeof(RoomItemBase));
 			
 			
-			if (collidedObj!=null && Input.GetKeyDown(KeyCode.Mouse0))
+			if (collidedObj!=null && mouse_clicked)
 			{
 				RoomStateInfo.SelectedItem = collidedObj;
 			}
@@ -187,6 +189,7 @@ public class RoomCameraControllerBehavior : MonoBehaviour {
 				}
 			}
 		}
+		mouse_clicked = false;
 		
 		
 		if( Input.GetButton("DeselectObject"))
@@ -210,6 +213,12 @@ public class RoomCameraControllerBehavior : MonoBehaviour {
 		}
 		
 		CameraZoomer();
+	}
+	
+	void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.Mouse0))
+			mouse_clicked = true;
 	}
 	
 	void CameraZoomer()

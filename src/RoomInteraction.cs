@@ -144,6 +144,9 @@ public class RoomInteraction : MonoBehaviour {
 
 	void MagnetUpdateSelected()
 	{
+		if(magnet_trigger_area == null)
+			return;
+
 		// First pickup the magnet, causing it to get a mangetic area attached
 		MagneticTriggerController magnet = magnet_trigger_area.GetComponent<MagneticTriggerController>();
 		if(magnet.IsActive() == false)
@@ -167,6 +170,9 @@ public class RoomInteraction : MonoBehaviour {
 	
 	void LighterUpdateSelected()
 	{
+		if(lighter2d == null)
+			return;
+
 		Vector3 pos = CalcCursorPosInWorldSpace ();
 		pos.z = 28;
 		lighter2d.transform.localPosition = pos;
@@ -176,6 +182,9 @@ public class RoomInteraction : MonoBehaviour {
 	
 	void BatteryUpdateSelected()
 	{
+		if(battery == null)
+			return;
+
 		// First pickup the battery, causing it to get an electric area attached
 		if(battery.IsActive() == false)
 			battery.OnPickupBattery();

@@ -31,7 +31,7 @@ public class RoomItemBase : MonoBehaviour {
 		// The local pose and the original parent are stored once so PlaceBack can restore the item
 		// exactly.
 		locPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-		locRot = transform.rotation;
+		locRot = transform.localRotation;
 		if(ItemType == RoomItemTypes.Lighter)
 		{
 			transform.GetChild(0).particleSystem.Stop();//Stop effect playing for lighter

@@ -162,6 +162,15 @@ public class SecurityCameraController : MonoBehaviour {
 			}
 			
 		}
+		else
+		{
+			//Bring back the colour and range saved in Start once the smoke has gone
+			for(int i=0; i<MAX_NUM_SPOT_LIGHTS; ++i)
+			{
+				spotlight_settings.light[i].color = spotlight_settings.color[i];
+				spotlight_settings.light[i].range = spotlight_settings.cone_length[i];
+			}
+		}
 		
 		
 		//Check to see if the player has stood in the spot light for too long and respawn the player if so

@@ -36,6 +36,28 @@ public class EndingTests
     }
 
     [Fact]
+    public void FadesStopAtTheirColourAndAnInstantFadeHolds()
+    {
+        World.LoadPastIntro();
+        FullscreenFading fading = World.Get<FullscreenFading>("2DCamera");
+        CameraFade roomFading = World.Get<CameraFade>("3DCamera");
+        Color red = new Color(1, 0, 0, 0); // as clear as before, only red
+        fading.StartFade(red, 0.5f);
+        roomFading.StartFade(red, 0.5f);
+        World.Step(30);
+        Assert.Equal(red, PlaneColour());
+        Assert.Equal(red, World.Field<Texture2D>(roomFading, "m_FadeTexture").GetPixel(0, 0));
+
+        fading.StartFade(new Color(0, 0, 0, 1), 2);
+        World.Step(10);
+        fading.StartFade(Color.white, 0);
+        World.Step(10);
+        Assert.Equal(Color.white, PlaneColour());
+    }
+
+    static Color PlaneColour() { return ((Texture2D)World.Find("FadePlane").renderer.material.mainTexture).GetPixel(0, 0); }
+
+    [Fact]
     public void TheDoorOpensBothViewsFadeToWhiteAndTheGameStartsAgain()
     {
         World.LoadPastIntro();

@@ -73,10 +73,12 @@ public class ItemTests
     {
         ViewFrom(35);
         GameObject block = World.Find("BurnableBlock");
-        GameObject neighbour = (GameObject)Object.Instantiate(block);
+        GameObject neighbour = (GameObject)Object.Instantiate(block), passing = (GameObject)Object.Instantiate(block);
         neighbour.transform.position = new Vector3(35.9f, 0.5f, Scenes.Depth);
+        passing.transform.position = new Vector3(37, 1.8f, Scenes.Depth);
         HoldAt("lighter", 37, 0.5f);
         World.Step(10);
+        passing.transform.position = new Vector3(20, 0.5f, Scenes.Depth); // out of range again
         GameObject fire = Fire(block);
         RoomStateInfo.SelectedItem = null;
         World.Step(2);
@@ -92,6 +94,7 @@ public class ItemTests
         World.Step(14);
         Assert.True(neighbour.collider.enabled);
         Assert.True(Fire(neighbour).particleSystem.isPlaying);
+        Assert.Null(Fire(passing));
         World.Step(12);
         Assert.False(neighbour.collider.enabled); // 0.3 to 0.5 s after the first
     }
@@ -120,6 +123,14 @@ public class ItemTests
         ExplosionParticleEffectPool.PlayExplosionOnce(4, 5, 6);
         World.Step();
         Assert.True(explosion.animation.isPlaying);
+
+        // with every fire in use, a lit block burns without one and still explodes
+        World.PlaceInView(35);
+        GameObject block = World.Find("BurnableBlock");
+        HoldAt("lighter", 37, 0.5f);
+        string output = World.Output(() => { for (int i = 0; i < 26; i++) PlayerLoop.Step(); });
+        Assert.DoesNotContain("Exception", output);
+        Assert.False(block.collider.enabled);
     }
 
     [Fact]

@@ -142,6 +142,15 @@ public class LevelTests
         Assert.Equal(2.5f, lights[0].range);
         Assert.Equal(GameCharacterState.IDLE, World.State);
 
+        RoomStateInfo.SelectedItem = null; // the smoke goes, and the lights come back
+        World.Step(3);
+        foreach (Light light in lights)
+        {
+            Assert.Equal(Color.white, light.color);
+            Assert.Equal(6, light.range);
+        }
+        World.StepUntil(GameCharacterState.START_CAUGHT, 6);
+
         World.Get<BreakableBlockController>("BreakableBlock").StartExplosion();
         World.Step(3);
         Assert.Null(World.Find("SecurityCamera"));

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -99,6 +100,16 @@ public class PlatformerTests
         trigger.GetComponent<BoxCollider>().isTrigger = true;
         Assert.True(CharacterCollisionIgnore.IgnoreCollision(trigger.collider));
         Assert.False(CharacterCollisionIgnore.IgnoreCollision(Wall("plain", 0, -50, Vector3.one).collider));
+
+        // nor is the character's own box its ground or ceiling
+        CharacterFeet feet = World.Get<CharacterFeet>("Feet");
+        CharacterTop top = World.Get<CharacterTop>("Top");
+        feet.ResetOnGroundState();
+        top.ResetOnGroundState();
+        foreach (MonoBehaviour part in new MonoBehaviour[] { feet, top })
+            part.GetType().GetMethod("OnTriggerStay", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(part, new object[] { World.Player.collider });
+        Assert.False(feet.IsOnGround());
+        Assert.False(top.IsOnGround());
     }
 
     [Fact]
@@ -117,6 +128,8 @@ public class PlatformerTests
         World.Step();
         Assert.Equal(GameCharacterState.LANDING, World.State);
         Assert.Equal("landing", World.Animation());
+        Assert.Contains(World.Player.audio.clip, World.Player.GetComponent<GameCharacter>().LandingEffects);
+        Assert.True(World.Player.audio.isPlaying);
         World.StepUntil(GameCharacterState.IDLE);
     }
 

@@ -19,6 +19,7 @@ public class RoomTests
         Input.SetKey(KeyCode.Mouse0, true);
         World.Step();
         Input.SetKey(KeyCode.Mouse0, false);
+        World.Step(); // taken at the fixed step after the frame
     }
 
     [Fact]
@@ -63,9 +64,11 @@ public class RoomTests
     [Fact]
     public void ClickPicksUpTheItemOnTheRayAndDeselectPutsItBack()
     {
-        World.LoadPastIntro();
-        RoomItemBase lighter = Item("lighter");
+        World.Load();
         Transform node = World.Find("InteractNode").transform;
+        node.rotation = Quaternion.Euler(0, 30, 0); // the items' place turned
+        World.PastIntro();
+        RoomItemBase lighter = Item("lighter");
         Vector3 place = lighter.transform.localPosition;
         OnTheRay(lighter);
         World.Step();
@@ -87,6 +90,7 @@ public class RoomTests
         Assert.True(HandAnimation.IsPlaying("lightertoidle"));
         Assert.Same(node, lighter.transform.parent);
         Assert.Equal(place, lighter.transform.localPosition);
+        Assert.Equal(30, lighter.transform.rotation.eulerAngles.y, 3);
         Assert.Equal(9, lighter.gameObject.layer);
         Assert.False(lighter.transform.GetChild(0).particleSystem.isPlaying);
 
@@ -147,5 +151,17 @@ public class RoomTests
         smoke.startSpeed = 1;
         World.Step(75);
         Assert.InRange(RoomStateInfo.SmokeList.Count, 1, smoke.particleCount - 1); // not what drifted over 2 units from the screen
+
+        // a level without the 2D counterparts, nor a burnable that needs the lighter's
+        World.Load();
+        foreach (string name in new[] { "MagnetTriggerArea", "BatteryTriggerArea", "lighter_2d" })
+            World.Find(name).name = "elsewhere";
+        World.Get<BurnableController>("BurnableBlock").enabled = false;
+        World.PastIntro();
+        foreach (string item in new[] { "magnet", "battery", "lighter" })
+        {
+            RoomStateInfo.SelectedItem = Item(item);
+            World.Step(2);
+        }
     }
 }

@@ -35,6 +35,12 @@ static class World
     public static void LoadPastIntro()
     {
         Load();
+        PastIntro();
+    }
+
+    /// <summary>Steps until the room's intro has ended.</summary>
+    public static void PastIntro()
+    {
         for (int i = 0; i < 100 && RoomStateInfo.IsIntroPlaying; i++)
             Step();
         Assert.False(RoomStateInfo.IsIntroPlaying);

@@ -173,6 +173,9 @@ namespace UnityEngine
 
         public void Stop() { isPlaying = false; }
 
+        /// <summary>Plays the clip once over the source's own, which goes on as it was; there is no sound to mix.</summary>
+        public void PlayOneShot(AudioClip clip) { }
+
         /// <summary>A clip that is not looped falls silent at its end.</summary>
         internal void Advance(float dt)
         {
