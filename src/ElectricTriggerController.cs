@@ -18,7 +18,7 @@ public class ElectricTriggerController : MonoBehaviour {
              
          }
 
-        public void OnDropBatetry()
+        public void OnDropBattery()
         {
             is_active = false;
         }

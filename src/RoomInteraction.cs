@@ -105,7 +105,7 @@ public class RoomInteraction : MonoBehaviour {
 		{
 			if(battery.IsActive())
 			{
-				battery.OnDropBatetry();
+				battery.OnDropBattery();
 
 				battery.transform.position = new Vector3(0, 0, 0);
 			}
