@@ -95,7 +95,7 @@ public class BurnableController : MonoBehaviour {
             over_time += Time.fixedDeltaTime;
             // Explodes after more than 0.5 s of burning; the exploded flag makes this run only
             // once.
-            if (exploded == false && over_time > 0.5f)
+            if (exploded == false && over_time > TRIGGER_OVER_TIME)
             {
 
                 DebugSystem.Assert(audio != null, "Explosion did not have an audio source..");
@@ -139,18 +139,18 @@ public class BurnableController : MonoBehaviour {
                 BurnableTrigger burn_trigger = triggerRange.gameObject.GetComponent<BurnableTrigger>();
 
                 // break breakables
-                GameObject[] brendable_objects_in_range =  burn_trigger.GetBreakablesObjectsInRange();
-                for(int i = 0; i < brendable_objects_in_range.Length;i++)
+                GameObject[] breakable_objects_in_range =  burn_trigger.GetBreakablesObjectsInRange();
+                for(int i = 0; i < breakable_objects_in_range.Length;i++)
                 {
-                    if(brendable_objects_in_range[i] != null)
+                    if(breakable_objects_in_range[i] != null)
                     {
-                        brendable_objects_in_range[i].GetComponent<BreakableBlockController>().StartExplosion();
-                        brendable_objects_in_range[i] = null;
+                        breakable_objects_in_range[i].GetComponent<BreakableBlockController>().StartExplosion();
+                        breakable_objects_in_range[i] = null;
                     }
                 }
                 
 
-                // ignite buruables
+                // ignite burnables
                 GameObject[] burnable_objects_in_range =  burn_trigger.GetBurnableObjectsInRange();
                 for(int i = 0; i < burnable_objects_in_range.Length;i++)
                 {
